@@ -13,8 +13,8 @@ public class FollowObject : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The start offset is reapplied in obj's axes: x along forward, y along up, z along right.
-        Vector3 dev = deviation.x * obj.transform.forward + deviation.y * obj.transform.up + deviation.z * obj.transform.right;
+        // The start offset is reapplied in obj's axes: x along right, y along up, z along forward.
+        Vector3 dev = deviation.x * obj.transform.right + deviation.y * obj.transform.up + deviation.z * obj.transform.forward;
         transform.position = obj.transform.position + dev;
     }
 }

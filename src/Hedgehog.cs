@@ -22,12 +22,12 @@ public class Hedgehog : MonoBehaviour
         float ang = Vector3.SignedAngle(dir, -transform.forward, Vector3.up);
         if (ang > 5)
         {
-            transform.Rotate(Vector3.up, rotationSpeed);
+            transform.Rotate(Vector3.up, -rotationSpeed);
             return;
         }
         if (ang < -5)
         {
-            transform.Rotate(Vector3.up, -rotationSpeed);
+            transform.Rotate(Vector3.up, rotationSpeed);
         }
     }
 }

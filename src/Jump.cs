@@ -62,6 +62,8 @@ public class Jump : MonoBehaviour
         if (isPossessing)
         {
             // Leaving a possessed object clears it and shows the deer meshes again.
+            if (possessed.GetComponent<InsideObstacle>() != null)
+                possessed.GetComponent<InsideObstacle>().ReactivateObstacle();
             possessed = null;
             deerMeshs.SetActive(true);
             isPossessing = false;
@@ -74,6 +76,8 @@ public class Jump : MonoBehaviour
         rb.velocity = Vector3.zero;
 
         possessed = possessedObj;
+        if (possessedObj.GetComponent<InsideObstacle>() != null)
+            startingObjObstacle = possessedObj.GetComponent<InsideObstacle>().Obstacle;
         deerMeshs.SetActive(false);
         isJumping = false;
         isPossessing = true;

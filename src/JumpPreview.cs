@@ -32,7 +32,7 @@ public class JumpPreview : MonoBehaviour
     private void FindClosestToCenter()
     {
 
-        Vector3 center = transform.forward * maxDistance;
+        Vector3 center = transform.position + transform.forward * maxDistance;
         RaycastHit[] hits = Physics.RaycastAll(transform.position, transform.forward, maxDistance);
         float shortestDistFromCam = maxDistance;
         foreach(RaycastHit hit in hits)

@@ -30,8 +30,10 @@ public class Player : MonoBehaviour
 
     private static void Respawn()
     {
-        // Velocity is not reset here; KillOnContact zeroes it before calling Death.
+        // Velocity is zeroed and the meshes shown, so the deer respawns at rest and visible.
         player.transform.position = spawn;
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        jump.deerMeshs.SetActive(true);
         Jump.isJumping = false;
         Jump.isJumpPreview = false;
         Jump.isPossessing = false;

@@ -9,6 +9,7 @@ class Scene
 {
     public GameObject deer, meshes, pivot, camera;
     public Rigidbody body;
+    public static readonly Vector3 spawn = new Vector3(0, 0.6f, 0);
 
     public Scene(float x = 0)
     {
@@ -19,7 +20,7 @@ class Scene
         GroundMovements.speed = 0;
 
         Box("Platform", new Vector3(x, -0.5f, 0), new Vector3(40, 1, 40), 3);
-        deer = Box("Deer", new Vector3(x, 0.6f, 0), new Vector3(1, 1, 1), 0, true);
+        deer = Box("Deer", spawn + new Vector3(x, 0, 0), new Vector3(1, 1, 1), 0, true);
         body = deer.AddComponent<Rigidbody>();
         meshes = Child("Meshes", deer, Vector3.zero);
         Box("Feet", new Vector3(x, 0.05f, 0), new Vector3(0.5f, 0.2f, 0.5f), 0, true, deer).AddComponent<GroundCheck>();
@@ -39,6 +40,8 @@ class Scene
         run.cameraTransform = camera.transform;
         run.GroundChecks = new[] { Child("Front", deer, new Vector3(0, 0, 0.5f)).transform,
             Child("Left", deer, new Vector3(-0.5f, 0, 0)).transform, Child("Right", deer, new Vector3(0.5f, 0, 0)).transform };
+        // The level's first frame starts the scripts and sets the deer on the ground.
+        Frames(1);
     }
 
     public static GameObject Box(string name, Vector3 position, Vector3 size, int layer, bool trigger = false, GameObject parent = null)
@@ -65,6 +68,15 @@ class Scene
     {
         for (int i = 0; i < count; i++)
             Engine.Frame();
+    }
+
+    // Holds Space until the aim is taken, releases it, and lets the deer fly.
+    public static void AimAndJump(int frames)
+    {
+        Input.Hold(KeyCode.Space);
+        Frames(2);
+        Input.Release(KeyCode.Space);
+        Frames(frames);
     }
 
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
