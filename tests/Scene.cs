@@ -7,7 +7,7 @@ using Xunit;
 // with its ground checks and meshes, and the camera on a pivot that follows the deer.
 class Scene
 {
-    public GameObject deer, meshes, pivot, camera;
+    public GameObject platform, deer, meshes, pivot, camera;
     public Rigidbody body;
     public static readonly Vector3 spawn = new Vector3(0, 0.6f, 0);
 
@@ -19,7 +19,7 @@ class Scene
         Jump.possessed = Jump.startingObjObstacle = null;
         GroundMovements.speed = 0;
 
-        Box("Platform", new Vector3(x, -0.5f, 0), new Vector3(40, 1, 40), 3);
+        platform = Box("Platform", new Vector3(x, -5, 0), new Vector3(400, 10, 400), 3);
         deer = Box("Deer", spawn + new Vector3(x, 0, 0), new Vector3(1, 1, 1), 0, true);
         body = deer.AddComponent<Rigidbody>();
         meshes = Child("Meshes", deer, Vector3.zero);
