@@ -105,9 +105,10 @@ namespace UnityEngine
         static IEnumerable<N.Vector3> Corners(BoxCollider box)
         {
             N.Vector3[] axes = Axes(box);
+            N.Vector3 centre = Centre(box);
             for (int i = 0; i < 8; i++)
             {
-                yield return Centre(box) + axes[0] * box.size.x * ((i & 1) - 0.5f) + axes[1] * box.size.y * ((i >> 1 & 1) - 0.5f)
+                yield return centre + axes[0] * box.size.x * ((i & 1) - 0.5f) + axes[1] * box.size.y * ((i >> 1 & 1) - 0.5f)
                     + axes[2] * box.size.z * ((i >> 2 & 1) - 0.5f);
             }
         }
@@ -117,10 +118,11 @@ namespace UnityEngine
         internal static bool Overlap(BoxCollider a, BoxCollider b)
         {
             N.Vector3[] cornersA = Corners(a).ToArray(), cornersB = Corners(b).ToArray();
-            List<N.Vector3> axes = Axes(a).Concat(Axes(b)).ToList();
-            foreach (N.Vector3 u in Axes(a))
+            N.Vector3[] axesA = Axes(a), axesB = Axes(b);
+            List<N.Vector3> axes = axesA.Concat(axesB).ToList();
+            foreach (N.Vector3 u in axesA)
             {
-                foreach (N.Vector3 v in Axes(b))
+                foreach (N.Vector3 v in axesB)
                     axes.Add(N.Vector3.Cross(u, v));
             }
             foreach (N.Vector3 axis in axes.Where(axis => axis.LengthSquared() > 1e-9f))
