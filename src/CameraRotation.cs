@@ -13,7 +13,7 @@ public class CameraRotation : MonoBehaviour
         _XForm_Parent = transform.parent;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         Cursor.visible = false;
         Cursor.lockState = CursorLockMode.Locked;

@@ -275,10 +275,12 @@ public class JobTests
         Scene.Frames(1);
         Assert.Equal(5, GroundMovements.speed);
 
-        // 36 degrees of camera turn cost 2, from the 5 that speed is raised to each frame.
+        // 36 degrees of camera turn cost 2, from the 5 that speed is raised to each frame, once
+        // the deer's next Update sees the turned camera.
         Input.SetAxis("Mouse X", 7.2f);
         Scene.Frames(1);
         Input.SetAxis("Mouse X", 0);
+        Scene.Frames(1);
         Assert.Equal(3, GroundMovements.speed, 3);
         Scene.Frames(1);
         Assert.Equal(3, GroundMovements.speed, 3);
