@@ -67,7 +67,7 @@ public class CameraCulling : MonoBehaviour
 
         // Loads a material with the same base name from Materials/Transparent; the renderer's
         // material name is cut at its first space.
-        Material transparentMaterial = Resources.Load("Materials/Transparent/" + obj.GetComponent<MeshRenderer>().material.name.Split(' ')[0]) as Material;
+        Material transparentMaterial = Resources.Load("Materials/Transparent/" + obj.GetComponent<MeshRenderer>().sharedMaterial.name.Split(' ')[0]) as Material;
         if(transparentMaterial != null)
             obj.GetComponent<MeshRenderer>().material = transparentMaterial;
 
@@ -85,7 +85,7 @@ public class CameraCulling : MonoBehaviour
             if (obj == null)
                 continue;
             
-            Material opaqueMaterial = Resources.Load("Materials/Opaque/" + obj.GetComponent<MeshRenderer>().material.name.Split(' ')[0]) as Material;
+            Material opaqueMaterial = Resources.Load("Materials/Opaque/" + obj.GetComponent<MeshRenderer>().sharedMaterial.name.Split(' ')[0]) as Material;
             if(opaqueMaterial != null)
                 obj.GetComponent<MeshRenderer>().material = opaqueMaterial;
         }

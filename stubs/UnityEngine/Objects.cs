@@ -76,6 +76,8 @@ namespace UnityEngine
     public class MeshRenderer : Component
     {
         public Material material;
+        // Unity's material getter hands out a copy; here there is only the one material.
+        public Material sharedMaterial => material;
     }
 
     public class Rigidbody : Component
