@@ -30,13 +30,16 @@ public class Player : MonoBehaviour
 
     private static void Respawn()
     {
-        // Velocity is zeroed and the meshes shown, so the deer respawns at rest and visible.
+        // Velocity is zeroed, the meshes shown and the possessed object and its obstacle let go,
+        // so the deer respawns at rest and visible.
         player.transform.position = spawn;
         player.GetComponent<Rigidbody>().velocity = Vector3.zero;
         jump.deerMeshs.SetActive(true);
         Jump.isJumping = false;
         Jump.isJumpPreview = false;
         Jump.isPossessing = false;
+        Jump.possessed = null;
+        Jump.startingObjObstacle = null;
     }
 
     private void OnTriggerEnter(Collider other)

@@ -62,6 +62,16 @@ public class JobTests
         Assert.True(Jump.isPossessing);
         Scene.Near(log.transform.position, scene.deer.transform.position);
 
+        // Killed in the log by something else, the deer lets go of the log and of the thorns' grace.
+        GameObject hawk = Scene.Box("Hawk", log.transform.position, new Vector3(1, 1, 1), 7, true);
+        Scene.Frames(1);
+        Assert.Null(Jump.possessed);
+        Assert.Null(Jump.startingObjObstacle);
+        hawk.SetActive(false);
+        Scene.Frames(2);
+        Scene.AimAndJump(40);
+        Assert.True(Jump.isPossessing);
+
         Scene.AimAndJump(30);
         Assert.True(scene.deer.transform.position.z > 11.5f);
         thorns.transform.position = scene.deer.transform.position;
