@@ -40,7 +40,7 @@ public class JumpPreview : MonoBehaviour
             if (!IsInBetween(hit.point, transform.position, player.transform.position))
             {
                 float currDist = Vector3.Distance(transform.position, hit.point);
-                if (Vector3.Distance(transform.position, hit.point) < shortestDistFromCam)
+                if (currDist < shortestDistFromCam)
                 {
                     center = hit.point;
                     shortestDistFromCam = currDist;
